@@ -58,7 +58,7 @@ public class PasswordTests
             On(() => window.Controls.Cast<Control>().Select(c => c.GetType().Name + ":" + c.Text).ToArray());
 
     // Types the code, clicks Unlock and closes the message box; returns its text and the box's text.
-    private static string[] TryWrong(string code)
+    private static string[] TryWrong(string code, int attempt)
     {
         On(() => window.Controls[1].Text = code);
         Click(2);
@@ -67,7 +67,12 @@ public class PasswordTests
                 .GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(message);
         string box = On(() => window.Controls[1].Text);
         On(() => { message.Close(); return 0; });
-        On(() => 0);
+        // The program logs the attempt once the message box has closed.
+        for (int i = 0; i < 100 && (!File.Exists(log) || File.ReadAllLines(log).Length < attempt); i++)
+        {
+            Thread.Sleep(100);
+        }
+
         return new[] { text, box };
     }
 
@@ -80,8 +85,8 @@ public class PasswordTests
     [Fact]
     public void WrongCodesAreRefusedThenCorrectCodeUnlocks()
     {
-        Assert.Equal(new[] { "You put an incorrect password. You put in .", "" }, TryWrong(""));
-        Assert.Equal(new[] { "You put an incorrect password. You put in abc.", "" }, TryWrong("abc"));
+        Assert.Equal(new[] { "You put an incorrect password. You put in .", "" }, TryWrong("", 1));
+        Assert.Equal(new[] { "You put an incorrect password. You put in abc.", "" }, TryWrong("abc", 2));
         On(() => window.Controls[1].Text = "042012");
         Click(2);
         On(() => 0);
