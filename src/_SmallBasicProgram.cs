@@ -51,7 +51,7 @@ internal sealed class _SmallBasicProgram
     private static Microsoft.SmallBasic.Library.Primitive passcodetry;
     private static Microsoft.SmallBasic.Library.Primitive newdate;
     private static Microsoft.SmallBasic.Library.Primitive newtime;
-    private static Microsoft.SmallBasic.Library.Primitive nm;
+    private static Microsoft.SmallBasic.Library.Primitive notword;
     private static Microsoft.SmallBasic.Library.Primitive lineforlog;
 
     internal static void unlock()
@@ -88,7 +88,7 @@ internal sealed class _SmallBasicProgram
         if (global::Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean((
                 global::_SmallBasicProgram.passcodetry == 42012d)))
         {
-            global::_SmallBasicProgram.nm = " ";
+            global::_SmallBasicProgram.notword = " ";
             // Clearing the graphics window removes the text box and both buttons, so after a
             // correct code only the button added in interface2correct remains and Unlock can no
             // longer fire.
@@ -97,15 +97,15 @@ internal sealed class _SmallBasicProgram
         }
         else
         {
-            global::_SmallBasicProgram.nm =
+            global::_SmallBasicProgram.notword =
                     " not ";
             // The message box is modal, so the log line is written only after the user closes the
             // warning.
             _SmallBasicProgram.interface2incorrect();
         }
 
-        // The spaces are held in nm, so the line reads "did get" or "did not get" without doubled
-        // spaces.
+        // The spaces are held in notword, so the line reads "did get" or "did not get" without
+        // doubled spaces.
         global::_SmallBasicProgram.lineforlog =
                 "A user put in the code '" +
                 global::_SmallBasicProgram.passcodetry +
@@ -115,7 +115,7 @@ internal sealed class _SmallBasicProgram
                 global::_SmallBasicProgram.newtime +
                 "." +
                 " He did" +
-                global::_SmallBasicProgram.nm +
+                global::_SmallBasicProgram.notword +
                 "get the code correct.";
         // AppendContents adds a new line per call, giving one line per attempt in log.txt next to
         // the program.
